@@ -30,5 +30,7 @@ public class PrirorioPermissionManagementEntityFrameworkCoreModule : PrirorioMod
             options.DbTablePrefix = PrirorioPermissionManagementDbProperties.DbTablePrefix;
             options.DbSchema = PrirorioPermissionManagementDbProperties.DbSchema;
         });
+
+        services.AddSingleton<DbContextModelBuilderConfigure<PermissionManagementDbContext>, PrirorioPermissionManagementDbContextModelBuilderConfigure>();
     }
 }
