@@ -1,4 +1,7 @@
-/* The permission records that the module maps, their column lengths, table prefix and schema, and the definition repository. */
+/*
+ * The permission records that the module maps, their column lengths, table prefix and schema,
+ * and the definition repository.
+ */
 using Prirorio.Domain.Repositories;
 
 namespace Prirorio.PermissionManagement;
