@@ -30,7 +30,7 @@ public class PermissionManagementDbContext(
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
-        modelBuilderConfigure.Cofigure(modelBuilder);
+        modelBuilderConfigure.Configure(modelBuilder);
     }
 }
 

@@ -17,7 +17,7 @@ public class PrirorioPermissionManagementDbContextModelBuilderConfigure :
     {
     }
 
-    public override void Cofigure(ModelBuilder builder)
+    public override void Configure(ModelBuilder builder)
     {
         // Either value may be null; a null prefix leaves bare table names and a null schema keeps
         // the database default.

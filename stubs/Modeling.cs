@@ -16,7 +16,7 @@ public abstract class DbContextModelBuilderConfigure<TDbContext>(IOptions<DbCont
 {
     protected DbContextModelBuilderOptions<TDbContext> Options { get; } = options.Value;
 
-    public abstract void Cofigure(ModelBuilder builder);
+    public abstract void Configure(ModelBuilder builder);
 }
 
 public static class PrirorioModelBuilderExtensions
